@@ -13,7 +13,7 @@ public class BlendimalStateMachine : MonoBehaviour
 	/// Each value needs a matching component on the same object, registered in Start; a missing one
 	/// leaves a null entry.
 	/// </summary>
-	public enum PossibleStates { Winning=0, Walk, Jump, Charge, Dig, Fall, Wait, Fly, Explode, Spawn }
+	public enum PossibleStates { Winning=0, Walk, Jump, Charge, Dig, Fall, Wait, Fly, Explode, Spawn, Inactive }
 	/// <summary>
 	/// Other code requests a transition by writing here; it is only applied in FixedUpdate, and a
 	/// rejected request stays pending and is retried each step.
