@@ -117,7 +117,7 @@ public class LevelJobs : Play
         Assert.Equal(S.Spawn, State);
         Assert.True(Creature.transform.localScale.y < 0.3f);
         Until(() => State == S.Walk);
-        Assert.Equal(Vector3.one, Creature.transform.localScale);
+        Same(Vector3.one, Creature.transform.localScale);
         Frame();
         Assert.Equal(-7, Creature.GetComponent<Rigidbody>().velocity.x, 3);
         Until(() => Creature.transform.localScale.x < 0);
@@ -232,11 +232,13 @@ public class LevelJobs : Play
         Hold("3");
         Press("1");
         Assert.True(Said("Cow Warning"));
-        Assert.NotNull(Drawn("3"));
+        // The only number on screen: the waiting animals' numbers are out of view with the blender.
+        string Countdown() { return Engine.Screen.Single(d => d.kind == "label" && d.rect.y < Screen.height && !d.text.Contains(":")).text; }
+        Assert.Equal("3", Countdown());
         Wait(1.2f);
-        Assert.NotNull(Drawn("2"));
+        Assert.Equal("2", Countdown());
         Wait(1);
-        Assert.NotNull(Drawn("1"));
+        Assert.Equal("1", Countdown());
         Wait(1);
         Assert.False(cow);
         Assert.False(Find("SmallRock"));
@@ -311,7 +313,7 @@ public class LevelJobs : Play
         Transform platform = Find("MovingPlatform").transform;
         Until(() => Near(platform.position.x, 2, 0.1f), 4);
         Wait(0.3f);
-        Assert.Equal(new Vector3(2, 8, 5), platform.position);
+        Same(new Vector3(2, 8, 5), platform.position);
         Until(() => platform.position.y > 11.9f, 3);
 
         Until(() => Position.x < -20);
@@ -408,19 +410,19 @@ public class LevelJobs : Play
         Frame();
         Input.SetMouseButton(0, false);
         Frame();
-        Assert.Equal(start + new Vector3(10, 5, 0), Cam.transform.position);
+        Same(start + new Vector3(10, 5, 0), Cam.transform.position);
         Vector3 moved = Find("Trees").transform.position - trees;
         Assert.True(moved.x > 0.5f && moved.x < 10);
         Assert.NotEqual(sky, Find("Background").transform.position);
         Press("space");
-        Assert.Equal(start, Cam.transform.position);
+        Same(start, Cam.transform.position);
 
         Load("RockExplosion");
         start = Cam.transform.position;
         Wait(0.2f);
         Assert.NotEqual(start, Cam.transform.position);
         Wait(0.6f);
-        Assert.Equal(start, Cam.transform.position);
+        Same(start, Cam.transform.position);
     }
 
     [Fact]

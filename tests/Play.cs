@@ -122,6 +122,9 @@ public abstract class Play : IDisposable
         return Engine.Screen.Single(d => d.kind == "label" && d.rect.x == x && d.rect.y == y).text;
     }
 
+    /// <summary>Vector3's == compares within Unity's tolerance; Equals is exact.</summary>
+    protected static void Same(Vector3 expected, Vector3 actual) { Assert.True(expected == actual, "expected " + expected + ", was " + actual); }
+
     protected static bool Near(float a, float b, float within = 0.05f) { return Math.Abs(a - b) <= within; }
 
     protected static Vector3 Position { get { return Creature.transform.position; } }

@@ -79,9 +79,11 @@ public class Rules : Play
         Load("Level1");
         GameObject marker = Find("GridMarker");
         SnapToGrid grid = marker.GetComponent<SnapToGrid>();
-        void Snap(Vector3 from, Vector3 to) { marker.transform.position = from; Engine.SendMessage(marker, "Snap"); Assert.Equal(to, marker.transform.position); }
-        Snap(new Vector3(2.7f, 2.4f, 2.5f), new Vector3(3, 2, 2));
-        Snap(new Vector3(-2.7f, -2.4f, -2.5f), new Vector3(-3, -2, -2));
+        void Snap(Vector3 from, Vector3 to) { marker.transform.position = from; Engine.SendMessage(marker, "Snap"); Same(to, marker.transform.position); }
+        Snap(new Vector3(2.7f, -2.7f, 2.5f), new Vector3(3, -3, 2));
+        Snap(new Vector3(-2.7f, 2.7f, -2.5f), new Vector3(-3, 3, -2));
+        Snap(new Vector3(2.5f, -2.5f, 0.4f), new Vector3(2, -2, 0));
+        Snap(new Vector3(-2.5f, 2.5f, -2.7f), new Vector3(-2, 2, -3));
         grid.origo = new Vector3(0.5f, 0, 7);
         grid.tileSize = new Vector3(2, 1, 0);
         Snap(new Vector3(-0.6f, 0.2f, 3), new Vector3(-1.5f, 0, 7));

@@ -76,7 +76,7 @@ public class SceneJobs : Play
         Frame();
         GameObject marker = Find("GridMarker");
         Engine.SendMessage(marker, "Snap");
-        Assert.Equal(new Vector3(3, 8, 5), marker.transform.position);
+        Same(new Vector3(3, 8, 5), marker.transform.position);
         Assert.Equal(3, Engine.DrawGizmos(Find("MovingPlatform")).Count(g => g.StartsWith("sphere") && g.Contains("RGBA(0, 0, 1")));
         Assert.Equal(20, Engine.DrawGizmos(Find("Swing")).Count(g => g.StartsWith("line")));
         Assert.Contains("wire cube (-17.5, 5, 0) size (155, 40, 0) RGBA(1, 0, 1, 1)", Engine.DrawGizmos(Find("LevelBorders")));

@@ -8,11 +8,9 @@ public class Perlin
     readonly int[] permutation = new int[SIZE * 2];
     readonly float[] gradientX = new float[SIZE], gradientY = new float[SIZE];
 
-    public Perlin() : this(0) { }
-
-    public Perlin(int seed)
+    public Perlin()
     {
-        Random random = new Random(seed);
+        Random random = new Random(0);
         for (int i = 0; i < SIZE; i++)
         {
             double angle = random.NextDouble() * 2 * Math.PI;

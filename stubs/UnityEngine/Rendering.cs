@@ -13,7 +13,7 @@ namespace UnityEngine
     }
 
     public enum TextureFormat { Alpha8 }
-    public enum TextureWrapMode { Repeat, Clamp }
+    public enum TextureWrapMode { Clamp }
 
     public class Texture2D : Texture
     {
@@ -167,7 +167,7 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public float fieldOfView = 60;
+        const float FIELDOFVIEW = 60;
 
         public static Camera main
         {
@@ -175,7 +175,7 @@ namespace UnityEngine
         }
         public static Camera mainCamera { get { return main; } }
 
-        float Tan { get { return (float)Math.Tan(fieldOfView * Mathf.Deg2Rad / 2); } }
+        float Tan { get { return (float)Math.Tan(FIELDOFVIEW * Mathf.Deg2Rad / 2); } }
         float Aspect { get { return (float)Screen.width / Screen.height; } }
 
         /// <summary>Pixels from the bottom left; z is the distance in front of the camera.</summary>
