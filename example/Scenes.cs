@@ -364,7 +364,7 @@ public static class Scenes
         Lamp lampControl = lamp.Add<Lamp>();
         GameObject platform = Obj("MovingPlatform", null, -4, 8, 5).Box(4, 0.5f, 2).Shown("Platform");
         platform.Add<Rigidbody>(r => { r.isKinematic = true; r.useGravity = false; });
-        platform.Add<PlatformMatchVisualAid>(a => { a.Point1 = new Vector2(-0.5f, 0); a.Point2 = new Vector2(0.5f, 0); });
+        platform.Add<PlatformMatchVisualAid>(a => { a.Point1 = new Vector2(-0.5f, 0); a.Point2 = new Vector2(0.5f, 0); a.Point1Color = Color.red; a.Point2Color = Color.green; });
         MovingObject mover = platform.Add<MovingObject>(m =>
         {
             m.Positions = new[] { new Vector3(6, 0, 0), new Vector3(6, 4, 0), Vector3.zero };

@@ -836,9 +836,9 @@ public class UserInterface : MonoBehaviour
     private void helpBtnActivated()
     {
         if (helpShouldSlideIn)
-            sound.playHelpIn();
-        else
             sound.playHelpOut();
+        else
+            sound.playHelpIn();
 
         slideHelp = true;
         helpShouldSlideIn = !helpShouldSlideIn;

@@ -296,6 +296,7 @@ public class LevelJobs : Play
         Assert.True(Get<MovingObjectCircle>("CirclingObject").Stopped);
         Wait(0.5f);
         Assert.True(Find("DoorCollider").transform.localScale.y < 0.01f);
+        Assert.True(Near(Find("MECHANICALDOOR_DOOR_PART_001").transform.localPosition.y, 0.625f - 5));
         Assert.True(Said("Door Open") && !Said("Button Off"));
         Wait(0.8f);
         Assert.True(Said("Button Off") && Near(Find("pCylinder1").transform.localPosition.y, 1.35f));
@@ -383,9 +384,11 @@ public class LevelJobs : Play
         Assert.True(Drawn("helpOverlayENG").rect.x < -1000);
         Wait(1.5f);
         Assert.True(Drawn("helpOverlayENG").rect.x > -0.5f);
+        Assert.True(Said("Help In") && !Said("Help Out"));
         Click(new Vector3(500, 400));
         Wait(1.5f);
         Assert.True(Drawn("helpOverlayENG").rect.x < -1000);
+        Assert.True(Said("Help Out"));
         ClickGui(Drawn("HelpTexture").rect);
         Wait(1.5f);
         Assert.True(Drawn("helpOverlayENG").rect.x > -0.5f);
