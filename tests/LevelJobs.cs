@@ -267,13 +267,7 @@ public class LevelJobs : Play
         Assert.False(part);
         Assert.False(holder);
         float x = Cam.transform.position.x;
-        Input.SetMousePosition(500, 300);
-        Input.SetMouseButton(0, true);
-        Frame();
-        Input.SetMousePosition(400, 300);
-        Frame();
-        Input.SetMouseButton(0, false);
-        Frame();
+        Drag(new Vector3(500, 300), new Vector3(400, 300));
         Assert.True(Near(Cam.transform.position.x, x + 10, 0.1f));
     }
 
@@ -406,13 +400,7 @@ public class LevelJobs : Play
         Load("Level1");
         Wait(2);
         Vector3 start = Cam.transform.position, trees = Find("Trees").transform.position, sky = Find("Background").transform.position;
-        Input.SetMousePosition(600, 300);
-        Input.SetMouseButton(0, true);
-        Frame();
-        Input.SetMousePosition(500, 250);
-        Frame();
-        Input.SetMouseButton(0, false);
-        Frame();
+        Drag(new Vector3(600, 300), new Vector3(500, 250));
         Same(start + new Vector3(10, 5, 0), Cam.transform.position);
         Vector3 moved = Find("Trees").transform.position - trees;
         Assert.True(moved.x > 0.5f && moved.x < 10);

@@ -42,6 +42,18 @@ public abstract class Play : IDisposable
         Frame();
     }
 
+    /// <summary>The left button pressed at one point, moved to another and released there.</summary>
+    protected static void Drag(Vector3 from, Vector3 to)
+    {
+        Input.SetMousePosition(from.x, from.y);
+        Input.SetMouseButton(0, true);
+        Frame();
+        Input.SetMousePosition(to.x, to.y);
+        Frame();
+        Input.SetMouseButton(0, false);
+        Frame();
+    }
+
     /// <summary>A click at a GUI point (y counted from the top, as the GUI rects are).</summary>
     protected static void ClickGui(Rect r) { Click(new Vector3(r.x + r.width / 2, Screen.height - (r.y + r.height / 2))); }
 

@@ -320,13 +320,13 @@ namespace UnityEngine
         internal static void Send(GameObject go, string name, params object[] args)
         {
             foreach (MonoBehaviour m in go.components.OfType<MonoBehaviour>().ToArray())
-                if (!m.destroyed && m.awoken) Call(m, name, args);
+                if (m.awoken) Call(m, name, args);
         }
 
         static void Broadcast(string name)
         {
             foreach (MonoBehaviour m in All<MonoBehaviour>())
-                if (m.enabled && m.started && !m.destroyed) Call(m, name);
+                if (m.enabled && m.started) Call(m, name);
         }
 
         static void RunStarts()
@@ -391,7 +391,6 @@ namespace UnityEngine
             {
                 foreach (Coroutine c in m.coroutines.ToArray())
                 {
-                    if (m.destroyed) break;
                     bool ready = c.waitingFor is float until ? time >= until - 1e-5f
                                : c.waitingFor is Coroutine other ? other.done
                                : frame > (int)c.waitingFor;
