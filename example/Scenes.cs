@@ -113,6 +113,7 @@ public static class Scenes
         music.Add<GlobalMusicSoundManager>(m =>
         {
             m.blendimalsTheme = Clip("Theme", 60);
+            m.blendimalsThemeV2 = Clip("Theme V2", 60);
             m.blenderMusic = Clip("Blender Music", 30);
             m.gameplayMusic = new[] { Clip("Gameplay Track 1", 20), Clip("Gameplay Track 2", 20) };
             m.winLevelJingle = Clip("Win Jingle", 4);
@@ -333,7 +334,7 @@ public static class Scenes
                              .gameObject.Add<BackgroundFader>();
         GameObject exit = Obj("BlenderExit", null, 0, 6, 0);
         exit.tag = "BlenderExit";
-        Anim(Obj("PoopTube", exit.transform), "PoopTube.com");
+        Anim(Obj("PoopTube", exit.transform), "PoopTube.com").playAutomatically = false;
         GameObject listener = Obj("AudioListener", exit.transform);
         listener.Add<AudioListener>();
         listener.Add<AudioListenerScript>();
@@ -373,6 +374,17 @@ public static class Scenes
             m.Stopped = true;
             m.GizmoColor = Color.blue;
         });
+        GameObject lift = Obj("StoppingPlatform", null, -2, 12, 5).Box(3, 0.5f, 2).Shown("Platform");
+        lift.Add<Rigidbody>(r => { r.isKinematic = true; r.useGravity = false; });
+        MovingObject stepper = lift.Add<MovingObject>(m =>
+        {
+            m.Positions = new[] { new Vector3(4, 0, 0), new Vector3(4, 3, 0), Vector3.zero };
+            m.Pauses = new float[3];
+            m.Speed = 4;
+            m.Stopped = true;
+            m.StopAtPoints = true;
+            m.GizmoColor = Color.magenta;
+        });
         MovingObjectCircle circle = Obj("CirclingObject", null, 6, 10, 5).Shown("Circle").Add<MovingObjectCircle>(c =>
         {
             c.PathCenter = new Vector3(4, 10, 5);
@@ -389,8 +401,8 @@ public static class Scenes
             b.greenMaterial = Mat("Button Green");
             b.yellowMaterial = Mat("Button Yellow");
             b.blueMaterial = Mat("Button Blue");
-            b.ObjectsToManipulate = new ButtonControl[] { doorControl, lampControl, mover, circle };
-            b.Manipulations = new[] { ButtonControl.Action.Activate, ButtonControl.Action.Deactivate, ButtonControl.Action.Activate, ButtonControl.Action.Toggle };
+            b.ObjectsToManipulate = new ButtonControl[] { doorControl, lampControl, mover, circle, stepper };
+            b.Manipulations = new[] { ButtonControl.Action.Activate, ButtonControl.Action.Deactivate, ButtonControl.Action.Activate, ButtonControl.Action.Toggle, ButtonControl.Action.Activate };
             b.Multiuse = true;
         });
 

@@ -81,11 +81,11 @@ public class Blender : MonoBehaviour {
     }
 
     /// <summary>
-    /// Returns false once the cup already holds BlenderSize animals, so the caller does not spend a
-    /// use.
+    /// Returns false once the cup already holds BlenderSize animals, or while blending, so the
+    /// caller does not spend a use.
     /// </summary>
     public bool CreateCopy(BaseAnimal baseAnimal) {
-        if (animalsInCup.Count < BlenderSize) {
+        if (animalsInCup.Count < BlenderSize && !blending) {
             environmentSounds.playClickOnAnimal();
             BaseAnimal ba = (BaseAnimal)Instantiate(baseAnimal, spawnPoint.transform.position, baseAnimal.transform.rotation);
             // Parented to the blender so the copy slides with it when shown or hidden.

@@ -97,9 +97,8 @@ public class BlenderVortex : MonoBehaviour
 		{
 			for (int i = 0; i < transform.childCount; i++)
 			{
-				// The angle is deltaTime times speed, not accumulated time, so each child jitters
-				// on the circle by frame length instead of orbiting steadily.
-				Vector3 vPointOrig = new Vector3(Mathf.Cos(Time.deltaTime * trajectories[i].angularVelocity), 0, Mathf.Sin(Time.deltaTime * trajectories[i].angularVelocity));
+				float angle = Time.time * trajectories[i].angularVelocity * Mathf.Deg2Rad;
+				Vector3 vPointOrig = new Vector3(Mathf.Cos(angle), 0, Mathf.Sin(angle));
 
 				Vector3 vPoint = FallOffset+(trajectories[i].center + trajectories[i].radius * vPointOrig);
 				

@@ -59,7 +59,7 @@ public class Door : ButtonControl
             doorPartClosedPositions[i] = doorParts[i].transform.localPosition;
             doorPartOpenPositions[i] = doorParts[i].transform.localPosition + (Vector3.down * DOORHEIGHT);
             // Thresholds step down per part: -1.25, -2.5, -3.75 and -5 for parts 0 to 3. They are
-            // compared against the part's absolute local y, not its offset.
+            // compared against the part's offset from its closed position.
             doorPartVisibilityThresholds[i] = -1.25f * (i + 1);
         }
     }
@@ -108,7 +108,7 @@ public class Door : ButtonControl
                 Vector3.Lerp(doorParts[i].transform.localPosition, open ? doorPartOpenPositions[i] : doorPartClosedPositions[i], toggleSpeed * Time.deltaTime);
             
             // Disable object when it is out of view to prevent clipping issues
-            doorParts[i].renderer.enabled = doorParts[i].transform.localPosition.y > doorPartVisibilityThresholds[i];
+            doorParts[i].renderer.enabled = doorParts[i].transform.localPosition.y - doorPartClosedPositions[i].y > doorPartVisibilityThresholds[i];
         }
     }
 }

@@ -140,7 +140,7 @@ public class GlobalMusicSoundManager : SoundManagerClass {
 		{
 			// The source just made current is faded in while the previous one fades out;
 			// crossFading stays set until the incoming source reaches musicVolume.
-			if(FadeOutFadeIn(notCurrentSource(), currentSource(), musicVolume, volumeToFade)){
+			if(FadeOutFadeIn(notCurrentSource(), currentSource(), musicVolume, volumeToFade, fadeSpeed)){
 				crossFading = false;
 			}
 		}
@@ -313,9 +313,7 @@ public class GlobalMusicSoundManager : SoundManagerClass {
     //Start reward screen with all params
     public void startRewardScreen(float targetVol, float volumeToFade, float fadeSpeed)
     {
-        // This overload always uses 0.5 and ignores the fadeSpeed argument, though the cross-fade
-        // itself uses defaultFadeSpeed.
-        this.fadeSpeed = 0.5f;
+        this.fadeSpeed = fadeSpeed;
 		musicVolume =targetVol;
 		this.volumeToFade = volumeToFade;
 

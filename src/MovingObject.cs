@@ -114,9 +114,7 @@ public class MovingObject : ButtonControl {
 				if (!StopAtPoints)
 				{
 					paused = true;
-					// The wait uses the new target's index. After reaching waypoint k the pause is
-					// Pauses[k+1], wrapping to Pauses[0] after the last.
-					StartCoroutine(waitThenStart(Pauses[currentTarget]));
+					StartCoroutine(waitThenStart(Pauses[(currentTarget + Positions.Length - 1) % Positions.Length]));
 				}
 				else
 				{

@@ -90,6 +90,10 @@ public class LevelJobs : Play
         Assert.True(Said("Blending"));
         Wait(0.3f);
         Assert.Equal(44, Find("BlenderVortex(Clone)").GetComponentsInChildren<MeshRenderer>().Length);
+        Transform limb = Find("BlenderVortex(Clone)").transform.GetChild(0);
+        Vector3 at = limb.position;
+        Frame();
+        Assert.True(Vector3.Distance(at, limb.position) > 0.05f);
         Until(() => Creature);
         Assert.False(Get<Blender>("Blender").Shown);
         Assert.Equal("PoopTube.com", Find("PoopTube").GetComponent<Animation>().Playing);
@@ -294,6 +298,11 @@ public class LevelJobs : Play
         Assert.True(Said("Door Open") && !Said("Button Off"));
         Wait(0.8f);
         Assert.True(Said("Button Off") && Near(Find("pCylinder1").transform.localPosition.y, 1.35f));
+        Renderer[] parts = Find("Door").GetComponentsInChildren<Renderer>().Where(r => r.name.StartsWith("MECHANICALDOOR")).ToArray();
+        Assert.Equal(4, parts.Count(r => !r.enabled));
+        door.Deactivate();
+        Wait(1);
+        Assert.All(parts, r => Assert.True(r.enabled));
     }
 
     [Fact]
@@ -305,17 +314,25 @@ public class LevelJobs : Play
         Assert.Equal(2, Vector3.Distance(circle.position, new Vector3(4, 10, 5)), 3);
         Assert.True(swing.position.x < -38);
         GameObject creature = Blend("RHINO", "RABBIT");
-        Transform platform = Find("MovingPlatform").transform;
+        Transform platform = Find("MovingPlatform").transform, stepper = Find("StoppingPlatform").transform;
+        Until(() => Said("Button On"), 2);
+        Hold("3");
         Until(() => Near(platform.position.x, 2, 0.1f), 4);
-        Wait(0.3f);
+        Wait(0.9f);
         Same(new Vector3(2, 8, 5), platform.position);
         Until(() => platform.position.y > 11.9f, 3);
+        Wait(0.4f);
+        Same(new Vector3(2, 12, 5), platform.position);
+        Until(() => platform.position.y < 11.9f, 0.3f);
+        Same(new Vector3(2, 12, 5), stepper.position);
+        Release("3");
 
-        Until(() => Position.x < -20);
+        Until(() => Position.x < -10);
         Press("1");
         Until(() => Position.x < -33);
         Hold("3");
-        Until(() => swing.position.x > -37.6f, 10);
+        Until(() => swing.position.x < -40, 10);
+        Until(() => swing.position.x > -39, 10);
         Release("3");
         Until(() => creature.transform.parent, 2);
         Hold("3");
@@ -325,6 +342,13 @@ public class LevelJobs : Play
         Release("3");
         Until(() => !creature.transform.parent && Position.x < -51, 3);
         Assert.True(creature);
+
+        Press("space");
+        Blend("RHINO", "RABBIT");
+        Same(new Vector3(2, 12, 5), stepper.position);
+        Until(() => stepper.position.y > 14.9f, 3);
+        Wait(1);
+        Same(new Vector3(2, 15, 5), stepper.position);
     }
 
     [Fact]
@@ -336,7 +360,9 @@ public class LevelJobs : Play
         Assert.NotNull(Drawn("Gold Medal"));
         GameObject creature = RunToGoal();
         Assert.True(Said("Chair Launch") && Said("Win Jingle"));
-        Wait(5);
+        Wait(0.5f);
+        Assert.Equal(new[] { 0f, 0.7f }, Find("SoundManagerTmp").GetComponents<AudioSource>().Skip(1).Take(2).Select(a => a.volume).OrderBy(v => v));
+        Wait(4.5f);
         Assert.True(Near(Cam.transform.position.x, -70, 2));
         Until(() => Application.loadedLevelName == "RewardScreen", 5);
         Assert.Equal(2, PlayerPrefs.GetInt("UnlockedLevel", 0));
@@ -451,6 +477,9 @@ public class LevelJobs : Play
         Hold("3");
         Wait(21);
         Assert.Equal(2, Count("Gameplay Track"));
+        music.GetComponent<GlobalMusicSoundManager>().startRewardScreen(1.5f);
+        Wait(0.7f);
+        Assert.Equal(new[] { 0f, 0.7f }, sources.Skip(1).Take(2).Select(a => a.volume).OrderBy(v => v));
     }
 
     [Fact]
@@ -465,7 +494,8 @@ public class LevelJobs : Play
         Assert.False(text.enabled);
         Press("mouse1");
         Assert.True(text.enabled);
-        Assert.True(Find("Flower").GetComponent<Animation>()["Sway"].time > 0);
+        Animation sway = Find("Flower").GetComponent<Animation>();
+        Assert.True(sway.Playing == "Sway" && sway["Sway"].time > Time.time + 0.01f);
 
         Load("RockExplosion");
         Wait(0.5f);

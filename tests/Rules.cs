@@ -34,7 +34,7 @@ public class Rules : Play
     }
 
     [Fact]
-    public void TheBlenderRefusesCopiesOnceTheCupIsFull()
+    public void TheBlenderRefusesCopiesWhileTheCupIsFullOrBlending()
     {
         Load("Level1");
         Fill("RABBIT", "RHINO");
@@ -42,6 +42,13 @@ public class Rules : Play
         Assert.Equal("1", NumberUnder("COW"));
         Assert.Equal(2, Count("Click Animal"));
         Assert.Equal(2, Engine.Objects.Count(g => g.name.EndsWith("(Clone)(Clone)")));
+        Press("space");
+        Wait(0.3f);
+        Pick("BLOW");
+        Assert.Equal(2, Count("Click Animal"));
+        Assert.Equal("1", NumberUnder("BLOW"));
+        Until(() => Creature);
+        Assert.True(Blend("BLOW", "COW"));
     }
 
     [Fact]

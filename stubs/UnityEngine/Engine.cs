@@ -35,7 +35,7 @@ namespace UnityEngine
         static readonly List<(string name, Action build)> scenes = new List<(string, Action)>();
         static readonly List<Object> pendingDestroy = new List<Object>();
         static readonly Dictionary<(Type, string, int), MethodInfo> messages = new Dictionary<(Type, string, int), MethodInfo>();
-        static List<MonoBehaviour> pendingAwake;
+        static List<Component> pendingAwake;
         static string pendingLoad;
         static Collider pressed;
         internal static List<Drawing> drawing = new List<Drawing>();
@@ -76,13 +76,13 @@ namespace UnityEngine
             loadedLevel = index;
             levelStart = time;
             Print("[scene] " + scenes[index].name);
-            pendingAwake = new List<MonoBehaviour>();
+            pendingAwake = new List<Component>();
             try { scenes[index].build(); }
             finally
             {
-                List<MonoBehaviour> awake = pendingAwake;
+                List<Component> awake = pendingAwake;
                 pendingAwake = null;
-                foreach (MonoBehaviour m in awake.Where(m => !m.gameObject.isAsset)) Awake(m);
+                foreach (Component c in awake.Where(c => !c.gameObject.isAsset)) Awake(c);
             }
         }
 
@@ -168,16 +168,15 @@ namespace UnityEngine
         internal static void Added(Component c)
         {
             components.Add(c);
-            if (c is MonoBehaviour m)
-            {
-                if (pendingAwake != null) pendingAwake.Add(m);
-                else if (!c.gameObject.isAsset) Awake(m);
-            }
+            if (pendingAwake != null) pendingAwake.Add(c);
+            else if (!c.gameObject.isAsset) Awake(c);
         }
 
-        static void Awake(MonoBehaviour m)
+        /// <summary>An object comes alive: its animation plays by itself, its scripts wake.</summary>
+        static void Awake(Component c)
         {
-            if (m.awoken || m.destroyed) return;
+            if (c is Animation a && a.playAutomatically && a.clip) a.Play(a.clip.name);
+            if (!(c is MonoBehaviour m) || m.awoken || m.destroyed) return;
             m.awoken = true;
             Call(m, "Awake");
         }
