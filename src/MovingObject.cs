@@ -109,18 +109,17 @@ public class MovingObject : ButtonControl {
 			if (Vector3.Distance(transform.position, Positions[currentTarget]) < 0.1f)
 			{
 				// Target has been reached
-				currentTarget = (currentTarget + 1) % Positions.Length;
-				
 				if (!StopAtPoints)
 				{
 					paused = true;
-					StartCoroutine(waitThenStart(Pauses[(currentTarget + Positions.Length - 1) % Positions.Length]));
+					StartCoroutine(waitThenStart(Pauses[currentTarget]));
 				}
 				else
 				{
 					// The object stays stopped until Activate or Toggle restarts it.
 					Stopped = true;
 				}
+				currentTarget = (currentTarget + 1) % Positions.Length;
 			}
 		}
 	}

@@ -361,7 +361,7 @@ public class LevelJobs : Play
         GameObject creature = RunToGoal();
         Assert.True(Said("Chair Launch") && Said("Win Jingle"));
         Wait(0.5f);
-        Assert.Equal(new[] { 0f, 0.7f }, Find("SoundManagerTmp").GetComponents<AudioSource>().Skip(1).Take(2).Select(a => a.volume).OrderBy(v => v));
+        Assert.Equal(new[] { 0f, 0.7f }, MusicVolumes(Find("SoundManagerTmp")));
         Wait(4.5f);
         Assert.True(Near(Cam.transform.position.x, -70, 2));
         Until(() => Application.loadedLevelName == "RewardScreen", 5);
@@ -479,7 +479,7 @@ public class LevelJobs : Play
         Assert.Equal(2, Count("Gameplay Track"));
         music.GetComponent<GlobalMusicSoundManager>().startRewardScreen(1.5f);
         Wait(0.7f);
-        Assert.Equal(new[] { 0f, 0.7f }, sources.Skip(1).Take(2).Select(a => a.volume).OrderBy(v => v));
+        Assert.Equal(new[] { 0f, 0.7f }, MusicVolumes(music));
     }
 
     [Fact]

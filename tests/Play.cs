@@ -134,6 +134,12 @@ public abstract class Play : IDisposable
         return Engine.Screen.Single(d => d.kind == "label" && d.rect.x == x && d.rect.y == y).text;
     }
 
+    /// <summary>The volumes of a music manager's two music sources (after the object's own), lowest first.</summary>
+    protected static float[] MusicVolumes(GameObject music)
+    {
+        return music.GetComponents<AudioSource>().Skip(1).Take(2).Select(a => a.volume).OrderBy(v => v).ToArray();
+    }
+
     /// <summary>Vector3's == compares within Unity's tolerance; Equals is exact.</summary>
     protected static void Same(Vector3 expected, Vector3 actual) { Assert.True(expected == actual, "expected " + expected + ", was " + actual); }
 
