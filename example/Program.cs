@@ -111,6 +111,8 @@ public static class Program
         switch (v)
         {
             case null: return "null";
+            case Texture2D t when string.IsNullOrEmpty(t.name): // a texture the game draws: its size and its clear pixels
+                return t.width + "x" + t.height + ", " + Enumerable.Range(0, t.width * t.height).Count(i => t.GetPixel(i % t.width, i / t.width).a == 0) + " clear";
             case UnityEngine.Object o: return o ? o.name : "null";
             case float f: return f.ToString("0.##", CultureInfo.InvariantCulture);
             case string s: return s;

@@ -447,7 +447,7 @@ public static class Scenes
         GameObject dig = Obj("DigTrigger", dirt.transform).Box(1, 1.5f, 1, 0.25f, true);
         dig.tag = "DigTrigger";
         dig.Add<DigTrigger>();
-        dig.Add<DigTriggerAlpha>(d => { d.particles = Particles("DirtParticles"); d.HoleRadius = 80; d.NoiseContrib = 5; });
+        dig.Add<DigTriggerAlpha>(d => { d.particles = Particles("DirtParticles"); });
         Obj("DigWall", null, 28, 3, 0).Box(1, 6, 4).Shown("Wall");
         Obj("Ground3", null, 50, -2, 0).Box(20, 4, 4).Shown("Ground");
     }

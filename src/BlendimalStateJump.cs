@@ -34,7 +34,9 @@ public class BlendimalStateJump : BlendimalState
 
 		sound.playBunnyAction();
 
-		StartCoroutine( jumpThenFall() );
+		// Started by name so that a jump entered again stops the wait of the one it cut short.
+		StopCoroutine( "jumpThenFall" );
+		StartCoroutine( "jumpThenFall" );
 	}
 
 

@@ -268,11 +268,13 @@ public class BlendimalStateMachine : MonoBehaviour
 		
 		if ( environmentSound )
 		{
-            GameObject.Find("Blender").GetComponent<Blender> ().getGlobalMusicManager ().stopGamePlayMusic ();		
+            GameObject blenderObject = GameObject.Find("Blender");
+            if ( blenderObject )
+                blenderObject.GetComponent<Blender> ().getGlobalMusicManager ().stopGamePlayMusic ();		
             environmentSound.playDeath();
 		}
 
-		UserInterface ui = Camera.mainCamera.GetComponent<UserInterface>();
+		UserInterface ui = Camera.mainCamera ? Camera.mainCamera.GetComponent<UserInterface>() : null;
 		if ( ui )
 		{
 			ui.clearAbilityGui();

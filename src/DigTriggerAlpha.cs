@@ -19,8 +19,8 @@ public class DigTriggerAlpha : MonoBehaviour {
 	private Material digMaterial; //The material to set alpha of.
 	private Texture2D alpha; //The texture to generate for shader.
 
-	public float HoleRadius = 25f; //Dig hole radius.
-	public float NoiseContrib = 25f;
+	public float HoleRadius = 80f; //Dig hole radius.
+	public float NoiseContrib = 5f;
 
 	/// <summary>
 	/// The alpha mask is this many times coarser than the tiled ground texture; higher values mean
@@ -189,7 +189,7 @@ public class DigTriggerAlpha : MonoBehaviour {
 			}
 		}
 		// Radius is converted to mask pixels; e = Ra²/8 is the squared-distance threshold, e.g.
-		// radius 25 at scale 8 gives Ra 3.125 and e about 1.22.
+		// radius 80 at scale 8 gives Ra 10 and e 12.5.
 		float Ra = HoleRadius/AlphaResScale;
 		float e = Ra*Ra / 8f;
 

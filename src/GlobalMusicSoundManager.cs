@@ -50,7 +50,7 @@ public class GlobalMusicSoundManager : SoundManagerClass {
     {
         // Find returns null rather than throwing when nothing matches, so the later branch is
         // chosen by the null test, not by the catch.
-        GameObject soundManagerGameobject = new GameObject();
+        GameObject soundManagerGameobject = null;
         try
         {
             soundManagerGameobject = GameObject.Find("SoundManager");

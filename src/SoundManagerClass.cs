@@ -343,8 +343,9 @@ public abstract class SoundManagerClass : MonoBehaviour
 			min = 0;
                 Debug.LogWarning("SoundManagerClass: Notice that the min value is below zero, therefore it was set to zero!");
 		}
-		// Clamps max to the last index; min is not compared with max, so a min above max is passed
-		// to Random.Range as is.
+		// Clamps min and max to the last index, so Random.Range picks no index past the array end.
+		if(min > audioClip.Length-1)
+			min = audioClip.Length-1;
 		if(max > audioClip.Length-1)
 		{
 			max = audioClip.Length-1;
@@ -377,6 +378,8 @@ public abstract class SoundManagerClass : MonoBehaviour
 			min = 0;
                 Debug.LogWarning("SoundManagerClass: Notice that the min value is below zero, therefore it was set to zero!");
 		}
+		if(min > audioClip.Length-1)
+			min = audioClip.Length-1;
 		if(max > audioClip.Length-1)
 		{
 			max = audioClip.Length-1;

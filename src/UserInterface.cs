@@ -812,11 +812,8 @@ public class UserInterface : MonoBehaviour
             deactivateWait();
         if (digAbility)
             deactivateDig();
-        if (flyAbility)
-        {
-             sound.playBlowOut();
+        if (flyAbility && flyAbility.SetHold)
             deactivateFly();
-        }
         if (explodeAbility)
             deactivateExplode();
     }
